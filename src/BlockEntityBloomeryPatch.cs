@@ -26,11 +26,11 @@ namespace BloomerySmeltablePatch
 
             if (stack == null) return;
 
-            var b = stack.Collectible;
-            bool isFuel = b.CombustibleProps != null &&
-                b.CombustibleProps.SmeltedStack != null &&
-                b.CombustibleProps.MeltingPoint <= 2000 &&
-                b.CombustibleProps.MeltingPoint >= 200;
+            var collectible = stack.Collectible;
+            bool isFuel = collectible.CombustibleProps != null &&
+                collectible.CombustibleProps.SmeltedStack != null &&
+                collectible.CombustibleProps.MeltingPoint <= 2000 &&
+                collectible.CombustibleProps.MeltingPoint >= 200;
 
             if (isFuel)
             {
@@ -56,17 +56,17 @@ namespace BloomerySmeltablePatch
             if (fuelSlot.StackSize > 0) return;
             if (handSlot.Itemstack == null) return;
 
-            var b = handSlot.Itemstack.Collectible;
+            var collectible = handSlot.Itemstack.Collectible;
             // Unlike CanAdd, the 1000 to 1499 band is skipped here, so those materials can be
             // shown as placeable yet never be added by this patch.
-            bool isFuel = b.CombustibleProps != null &&
-                          b.CombustibleProps.SmeltedStack != null &&
-                          (b.CombustibleProps.MeltingPoint >= 1500 ||
-                           b.CombustibleProps.MeltingPoint < 1000);
+            bool isFuel = collectible.CombustibleProps != null &&
+                          collectible.CombustibleProps.SmeltedStack != null &&
+                          (collectible.CombustibleProps.MeltingPoint >= 1500 ||
+                           collectible.CombustibleProps.MeltingPoint < 1000);
 
             if (isFuel)
             {
-                if (b.CombustibleProps.MeltingPoint <= 2000 && b.CombustibleProps.MeltingPoint >= 200)
+                if (collectible.CombustibleProps.MeltingPoint <= 2000 && collectible.CombustibleProps.MeltingPoint >= 200)
                 {
                     int maxQuantity = GetOreCapacity(oreSlot);
 
