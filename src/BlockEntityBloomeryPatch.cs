@@ -27,12 +27,12 @@ namespace BloomerySmeltablePatch
             if (stack == null) return;
 
             var collectible = stack.Collectible;
-            bool isFuel = collectible.CombustibleProps != null &&
+            bool isSmeltable = collectible.CombustibleProps != null &&
                 collectible.CombustibleProps.SmeltedStack != null &&
                 collectible.CombustibleProps.MeltingPoint <= 2000 &&
                 collectible.CombustibleProps.MeltingPoint >= 200;
 
-            if (isFuel)
+            if (isSmeltable)
             {
                 // Capacity follows the slot's current contents, so an empty slot allows 8
                 // regardless of the incoming material.
@@ -59,12 +59,12 @@ namespace BloomerySmeltablePatch
             var collectible = handSlot.Itemstack.Collectible;
             // Unlike CanAdd, the 1000 to 1499 band is skipped here, so those materials can be
             // shown as placeable yet never be added by this patch.
-            bool isFuel = collectible.CombustibleProps != null &&
-                          collectible.CombustibleProps.SmeltedStack != null &&
-                          (collectible.CombustibleProps.MeltingPoint >= 1500 ||
-                           collectible.CombustibleProps.MeltingPoint < 1000);
+            bool isSmeltable = collectible.CombustibleProps != null &&
+                               collectible.CombustibleProps.SmeltedStack != null &&
+                               (collectible.CombustibleProps.MeltingPoint >= 1500 ||
+                                collectible.CombustibleProps.MeltingPoint < 1000);
 
-            if (isFuel)
+            if (isSmeltable)
             {
                 if (collectible.CombustibleProps.MeltingPoint <= 2000 && collectible.CombustibleProps.MeltingPoint >= 200)
                 {
